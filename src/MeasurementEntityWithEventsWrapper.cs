@@ -6,8 +6,6 @@ using System.Drawing;
 using torneTec.SystemDesk.Entities.EntityFoundation.Core;
 using torneTec.SystemDesk.Entities.SoftwareSystems.InterfaceElements;
 using torneTec.SystemDesk.Entities.SoftwareSystems.InternalBehaviour;
-using torneTec.SystemDesk.Entities.SoftwareSystems.TypeSystems;
-using Telerik.OpenAccess;
 using torneTec.SystemDesk.Entities.SoftwareSystems.Variables;
 
 namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers

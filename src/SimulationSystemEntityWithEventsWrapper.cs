@@ -4,7 +4,6 @@ using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.EntityFoundation.Collections;
 using torneTec.SystemDesk.Entities.EntityFoundation.EntityWrappers;
 using torneTec.SystemDesk.Entities.Simulations;
-using torneTec.SystemDesk.Entities.Simulations.ExperimentStudio.Experiments;
 using torneTec.SystemDesk.Entities.Simulations.Utilities;
 
 namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using torneTec.SystemDesk.Entities.EntityFoundation.Core;
-using torneTec.SystemDesk.Entities.EntityFoundation.EntityWrappers.Core;
 using torneTec.SystemDesk.Entities.SoftwareSystems.InterfaceElements;
 using torneTec.SystemDesk.Entities.SoftwareSystems.InternalBehaviour;
-using torneTec.SystemDesk.Entities.SoftwareSystems.TypeSystems;
 using torneTec.SystemDesk.Entities.Simulations.Utilities;
 using torneTec.SystemDesk.Entities.Simulations.EntityWrappers.Interfaces;
 

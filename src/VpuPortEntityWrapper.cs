@@ -1,5 +1,4 @@
 using torneTec.SystemDesk.Entities.EntityFoundation.Core;
-using torneTec.SystemDesk.Entities.EntityFoundation.Setups;
 using torneTec.SystemDesk.Entities.Simulations.EntityWrappers.Interfaces;
 using torneTec.SystemDesk.Entities.SoftwareSystems.Build.SimulationApplicationCodes;
 using torneTec.SystemDesk.Entities.SoftwareSystems.InterfaceElements;

@@ -1,5 +1,3 @@
-using torneTec.SystemDesk.Common.TypeManagement;
-using torneTec.SystemDesk.Common.VariantId;
 
 namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
 {
