@@ -548,9 +548,6 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 
 			set
 			{
-				// The path is stored before it is checked, so a rejected path still stays on the
-				// entity. The check only decides the error entry.
-				EditableEntity.CodeCoveragePath = value;
 				if(CheckSetCodeCoverage(value))
 				{
 					EditableEntity.CodeCoveragePath = value;
