@@ -97,9 +97,9 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     {
                         if ( myNamespace!= null)
                         {
-                            // The qualified name is only shown when the element has a namespace;
+                            // The namespace's qualified name is shown when the element has one;
                             // otherwise the group name is empty.
-                            result = (string)this.CalibrationVariable.QualifiedName;
+                            result = (string)myNamespace.QualifiedName;
                         }
                     }
                 }
@@ -143,7 +143,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     }
                     // The notification is sent whether or not the move worked, so the view reloads
                     // the folder either way.
-                    this.NotifyPropertyChanged("Calibratables Folder");
+                    this.NotifyPropertyChanged("CalibratableFolder");
                 }
             }
         }

@@ -262,9 +262,9 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                         }
                         this.ErrorList["TargetElementName"] = checkResult.MessageText;
                     }
-                // Also returned when the SwaElement is missing or unnamed; in those cases
-                // ErrorList is not touched.
-                return string.Empty;
+                // The target symbol name stands in when the SwaElement is missing, unnamed or fails
+                // its name check; only that check touches ErrorList.
+                return this.TargetSymbolName;
             }
         }
 
