@@ -153,9 +153,9 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 
             set
             {
-                if (double.IsNaN(value))
+                if (double.IsNaN(value) || value < 0)
                 {
-                    // NaN is the only value rejected here, and the previous duration stays.
+                    // NaN and a negative duration are rejected, and the previous duration stays.
                     ErrorList["Duration"] = BaseElement.GetMessageText(new RampSignalDurationIsLessThanZeroMessage());
                     return;
                 }

@@ -369,8 +369,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             }
             set
             {
-                // Only the wrapper's cached parameter is set here; the generator's SignalParam is
-                // not assigned by this setter.
+                // A passing parameter is kept in the wrapper and set in the generator.
                 ElementCheckResult result = this.signalGenerator.CheckSetSignalParam(value);
 
                 if (result)
@@ -378,6 +377,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     base.ErrorList["SignalParam"] = string.Empty;
 
                     this.signalParam = value;
+                    this.signalGenerator.SignalParam = value;
                 }
                 else
                 {
