@@ -263,7 +263,7 @@ namespace torneTec.SystemDesk.Entities.EntityFoundation.Core
 
         public ElementCheckResult CheckGetQualifiedName()
         {
-            return ElementCheckResult.That(!ChainNames().Contains(null) && !ChainNames().Contains(string.Empty), "An element in the owner chain of the " + ElementType + " has no name.");
+            return ElementCheckResult.That(!ChainNames().Exists(string.IsNullOrEmpty), "An element in the owner chain of the " + ElementType + " has no name.");
         }
 
         public ElementCheckResult CheckSetDescription(string value)
