@@ -292,10 +292,8 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 scaling = DataTypeHelpers.DetermineScaling((IBaseElement)this.Origin);
             }
-            else
+            else if (this.SimulationVariableDataTypeBase.LocalDataType != null)
             {
-                // Assumes LocalDataType is not null when there is no origin; this path has no null
-                // check.
                 scaling = this.SimulationVariableDataTypeBase.LocalDataType.Scaling;
             }
 

@@ -127,6 +127,7 @@ namespace EntityWrappers.Tests
             Assert.Equal("2", wrapper.InitialValueArraySize);
 
             Assert.Equal(string.Empty, wrapper.DataTypeName);
+            Assert.Equal(string.Empty, wrapper.ScalingName);
             Assert.True(wrapper.IsDataTypeSetableFromLibrary);
             Assert.False(wrapper.IsDataTypeDeletable);
 
