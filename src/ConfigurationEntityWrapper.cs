@@ -81,9 +81,8 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 double breakTime;
                 // Text that does not parse, including empty or null, becomes NaN and clears the
-                // break time if the check accepts it. Parsing uses the current culture, so "1,5"
-                // may not give 1.5 on an en-US machine even though the getter writes with en-US.
-                if (!double.TryParse(value, out breakTime))
+                // break time if the check accepts it. Parsed with en-US, as the getter writes it.
+                if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("en-US"), out breakTime))
                     breakTime = double.NaN;
 
                 ElementCheckResult result = this.configuration.CheckSetBreakAtTime(breakTime);

@@ -82,7 +82,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 double doubleValue;
                 // Text that does not parse replaces the old number with NaN instead of keeping it.
-                if (!double.TryParse(value, out doubleValue))
+                if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("en-US"), out doubleValue))
                 {
                     doubleValue = double.NaN;
                 }
@@ -115,7 +115,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             set
             {
                 double doubleValue;
-                if (!double.TryParse(value, out doubleValue))
+                if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.GetCultureInfo("en-US"), out doubleValue))
                 {
                     doubleValue = double.NaN;
                 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using torneTec.SystemDesk.Entities.EntityFoundation.Collections;
 using torneTec.SystemDesk.Entities.Simulations;
@@ -42,26 +43,35 @@ namespace EntityWrappers.Tests
         [Fact]
         public void TheBreakTimeIsTextAndTheRecursionLevelIsChosenByName()
         {
-            Configuration configuration = new Configuration { Name = "Configuration1", StopTime = 10 };
-            ConfigurationEntityWrapper wrapper = new ConfigurationEntityWrapper(configuration);
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                Configuration configuration = new Configuration { Name = "Configuration1", StopTime = 10 };
+                ConfigurationEntityWrapper wrapper = new ConfigurationEntityWrapper(configuration);
 
-            Assert.Equal(string.Empty, wrapper.BreakTime);
-            wrapper.BreakTime = "2.5";
-            Assert.Equal(2.5, configuration.BreakAtTime);
-            Assert.Equal("2.5", wrapper.BreakTime);
-            wrapper.BreakTime = "12";
-            Assert.Equal(2.5, configuration.BreakAtTime);
-            Assert.Equal(configuration.CheckSetBreakAtTime(12).MessageText, wrapper.ErrorList["BreakTime"]);
-            wrapper.BreakTime = "none";
-            Assert.True(double.IsNaN(configuration.BreakAtTime));
-            Assert.Equal(string.Empty, wrapper.ErrorList["BreakTime"]);
+                Assert.Equal(string.Empty, wrapper.BreakTime);
+                wrapper.BreakTime = "2.5";
+                Assert.Equal(2.5, configuration.BreakAtTime);
+                Assert.Equal("2.5", wrapper.BreakTime);
+                wrapper.BreakTime = "12";
+                Assert.Equal(2.5, configuration.BreakAtTime);
+                Assert.Equal(configuration.CheckSetBreakAtTime(12).MessageText, wrapper.ErrorList["BreakTime"]);
+                wrapper.BreakTime = "none";
+                Assert.True(double.IsNaN(configuration.BreakAtTime));
+                Assert.Equal(string.Empty, wrapper.ErrorList["BreakTime"]);
 
-            Assert.Equal(new[] { "Simulation, simulation group and experiment", "Simulation and simulation group", "Simulation" }, wrapper.SimRecursionLevelList);
-            wrapper.SimRecursionLevelName = "Simulation and simulation group";
-            Assert.Equal(SimulationRecursionLevel.SimulationSimulationgroup, configuration.SimRecursionLevel);
-            Assert.Equal("Simulation and simulation group", wrapper.SimRecursionLevelName);
-            wrapper.SimRecursionLevelName = "Unknown";
-            Assert.Equal(SimulationRecursionLevel.SimulationSimulationgroup, configuration.SimRecursionLevel);
+                Assert.Equal(new[] { "Simulation, simulation group and experiment", "Simulation and simulation group", "Simulation" }, wrapper.SimRecursionLevelList);
+                wrapper.SimRecursionLevelName = "Simulation and simulation group";
+                Assert.Equal(SimulationRecursionLevel.SimulationSimulationgroup, configuration.SimRecursionLevel);
+                Assert.Equal("Simulation and simulation group", wrapper.SimRecursionLevelName);
+                wrapper.SimRecursionLevelName = "Unknown";
+                Assert.Equal(SimulationRecursionLevel.SimulationSimulationgroup, configuration.SimRecursionLevel);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using torneTec.SystemDesk.Entities.EntityFoundation.Core;
 using torneTec.SystemDesk.Entities.Simulations;
@@ -215,25 +216,34 @@ namespace EntityWrappers.Tests
         [Fact]
         public void AReplayTableIsEditedAsTextAndAppliedInListOrder()
         {
-            ReplaySignal replay = new ReplaySignal();
-            replay.LookupTable.Add(new KeyValuePair<double, double>(0, 1));
-            replay.LookupTable.Add(new KeyValuePair<double, double>(0.5, 2.5));
-            ReplaySignalEntityWrapper wrapper = new ReplaySignalEntityWrapper(replay);
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                ReplaySignal replay = new ReplaySignal();
+                replay.LookupTable.Add(new KeyValuePair<double, double>(0, 1));
+                replay.LookupTable.Add(new KeyValuePair<double, double>(0.5, 2.5));
+                ReplaySignalEntityWrapper wrapper = new ReplaySignalEntityWrapper(replay);
 
-            Assert.Equal(new[] { "0", "0.5" }, wrapper.LookupTableElementList.Select(point => point.XValue));
-            Assert.Equal(new[] { "1", "2.5" }, wrapper.LookupTableElementList.Select(point => point.YValue));
+                Assert.Equal(new[] { "0", "0.5" }, wrapper.LookupTableElementList.Select(point => point.XValue));
+                Assert.Equal(new[] { "1", "2.5" }, wrapper.LookupTableElementList.Select(point => point.YValue));
 
-            LookupTableElementWrapper added = wrapper.AddNewLookupTableElement();
-            added.XValue = "2";
-            added.YValue = "4";
-            wrapper.DeleteLookupTableElement(3);
-            wrapper.DeleteLookupTableElement(-1);
-            wrapper.DeleteLookupTableElement(0);
-            wrapper.DisableInterpolate = true;
-            wrapper.ApplyLookUpTable();
+                LookupTableElementWrapper added = wrapper.AddNewLookupTableElement();
+                added.XValue = "1.5";
+                added.YValue = "4.5";
+                wrapper.DeleteLookupTableElement(3);
+                wrapper.DeleteLookupTableElement(-1);
+                wrapper.DeleteLookupTableElement(0);
+                wrapper.DisableInterpolate = true;
+                wrapper.ApplyLookUpTable();
 
-            Assert.Equal(new[] { new KeyValuePair<double, double>(0.5, 2.5), new KeyValuePair<double, double>(2, 4) }, replay.LookupTable);
-            Assert.True(replay.DisableInterpolate);
+                Assert.Equal(new[] { new KeyValuePair<double, double>(0.5, 2.5), new KeyValuePair<double, double>(1.5, 4.5) }, replay.LookupTable);
+                Assert.True(replay.DisableInterpolate);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
 
         [Fact]
