@@ -46,6 +46,10 @@ namespace EntityWrappers.Tests
             wrapper.Compiler = "tasking (6.2)";
             Assert.Equal(@"BoardB\tasking_6.2", vpu.Tsm);
             Assert.Equal(@"BoardB\tasking_6.2", wrapper.Tsm);
+
+            wrapper.Board = null;
+            Assert.Equal(new[] { "gcc (4.8)", "tasking (6.2)" }, wrapper.CompilerList);
+            Assert.Null(vpu.Tsm);
         }
 
         [Fact]

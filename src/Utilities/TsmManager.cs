@@ -245,7 +245,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers.Utilities
             }
 
             // add "no compiler specified"
-            if ("HOSTPC".Equals(Board.ToUpperInvariant()) && !visibleCompilers.Contains(TsmInformationHelper.NoCompilerSpecified))
+            if (Board != null && "HOSTPC".Equals(Board.ToUpperInvariant()) && !visibleCompilers.Contains(TsmInformationHelper.NoCompilerSpecified))
             {
                 visibleCompilers.Add(TsmInformationHelper.NoCompilerSpecified);
             }

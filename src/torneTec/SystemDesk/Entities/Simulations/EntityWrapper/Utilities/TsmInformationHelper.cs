@@ -139,7 +139,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
                 // must match exactly, so "4.8" does not match "4.8.0".
                 if (currentTsmInformation.CompilerName.Equals(compilerName, StringComparison.InvariantCultureIgnoreCase)
                     && currentTsmInformation.CompilerVersion.Equals(compilerVersion, StringComparison.InvariantCulture)
-                    && targetName.Equals(currentTsmInformation.TargetBoard, StringComparison.InvariantCultureIgnoreCase))
+                    && string.Equals(targetName, currentTsmInformation.TargetBoard, StringComparison.InvariantCultureIgnoreCase))
                 {
                     return currentTsmInformation;
                 }
