@@ -47,13 +47,19 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         }
 
         /// <summary>
-        /// Forwards a change of the experiment's SignalGenerators property as a change of the
-        /// wrapper list, so bound views rebind.
+        /// A new SignalGenerators collection is listened to and the list rebuilt from it; the
+        /// change is forwarded as a change of the wrapper list, so bound views rebind.
         /// </summary>
         internal void SimulationSystem_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "SignalGenerators")
             {
+                if (this.experiment.SignalGenerators != null)
+                {
+                    this.experiment.SignalGenerators.ListChanged -= new ListChangedEventHandler(this.SimulationSystemSignalGenerators_ListChanged);
+                    this.experiment.SignalGenerators.ListChanged += new ListChangedEventHandler(this.SimulationSystemSignalGenerators_ListChanged);
+                    UpdateSignalGeneratorWrapperList();
+                }
                 NotifyPropertyChanged("SignalGeneratorWrapperList");
             }
         }

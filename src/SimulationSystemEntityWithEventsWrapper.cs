@@ -122,14 +122,22 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             if (sender == simulationSystem.Vpus)
             {
                 UpdateVpuWrapperList();
+                NotifyPropertyChanged("VpuWrapperList");
             }
         }
 
         private void SimulationSystem_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Other property changes are not forwarded.
+            // A new Vpus collection is listened to and the list rebuilt from it. Other property
+            // changes are not forwarded.
             if (e.PropertyName == "Vpus")
             {
+                if (simulationSystem.Vpus != null)
+                {
+                    simulationSystem.Vpus.ListChanged -= new ListChangedEventHandler(SimulationSystemVpus_ListChanged);
+                    simulationSystem.Vpus.ListChanged += new ListChangedEventHandler(SimulationSystemVpus_ListChanged);
+                    UpdateVpuWrapperList();
+                }
                 NotifyPropertyChanged("VpuWrapperList");
             }
         }

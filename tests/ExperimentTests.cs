@@ -100,6 +100,9 @@ namespace EntityWrappers.Tests
             Assert.Equal("SignalGenerator2", dummy.Name);
 
             model.Experiment.SignalGenerators = new EntityList<SignalGenerator>(model.Experiment);
+            Assert.Equal(new[] { addNew }, wrapper.SignalGeneratorWrapperList.Select(entry => entry.Name));
+            model.Experiment.AddNewSignalGenerator();
+            Assert.Equal(new[] { addNew, "SignalGenerator1" }, wrapper.SignalGeneratorWrapperList.Select(entry => entry.Name));
             Assert.Equal(new[] { "SignalGeneratorWrapperList" }, notices);
         }
 
@@ -127,7 +130,9 @@ namespace EntityWrappers.Tests
             Assert.Equal(new[] { "Vpu2", "Vpu3" }, wrapper.VpuWrapperList.Select(entry => entry.ToString()));
 
             system.Vpus = new EntityList<Vpu>(system);
-            Assert.Equal(new[] { "VpuWrapperList" }, notices);
+            system.Vpus.Add(new Vpu { Name = "Vpu4" });
+            Assert.Equal(new[] { "Vpu4" }, wrapper.VpuWrapperList.Select(entry => entry.Name));
+            Assert.Equal(Enumerable.Repeat("VpuWrapperList", 4), notices);
             Assert.Equal(string.Empty, new VpuElementWrapper(null).Name);
         }
 
