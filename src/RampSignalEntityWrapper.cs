@@ -162,14 +162,14 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 
                 duration = value;
 
+                // Cleared before UpdateSlope, which writes slope check messages to this same key,
+                // so a rejected slope stays shown.
+                ErrorList["Duration"] = string.Empty;
+
                 if (editDuration)
                 {
                     UpdateSlope();
                 }
-
-                // UpdateSlope writes slope check messages to this same key before this line, so
-                // this entry is the one that remains.
-                ErrorList["Duration"] = string.Empty;
             }
         }
 

@@ -204,6 +204,11 @@ namespace EntityWrappers.Tests
             Assert.Equal(3, wrapper.Duration);
             Assert.Equal(durationMessage, wrapper.ErrorList["Duration"]);
 
+            wrapper.Duration = 1e-310;
+            Assert.Equal(2, ramp.Slope);
+            Assert.Equal(ramp.CheckSetSlope(double.PositiveInfinity).MessageText, wrapper.ErrorList["Duration"]);
+
+            wrapper.Duration = 3;
             wrapper.Slope = double.PositiveInfinity;
             Assert.Equal(2, ramp.Slope);
             Assert.Equal(ramp.CheckSetSlope(double.PositiveInfinity).MessageText, wrapper.ErrorList["Duration"]);
