@@ -570,7 +570,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     {
                         sb.Append("; ");
                     }
-                    sb.Append(val.PortionValue.Constant);
+                    sb.Append(val.PortionValue.Constant.ToString(CultureInfo.GetCultureInfo("en-US")));
                 }
                 return sb.ToString();
             }

@@ -98,6 +98,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                 lookupTableElementList[index].ValueChanged -= new EventHandler(wrapper_ValueChanged);
 
                 lookupTableElementList.RemoveAt(index);
+                wrapper_ValueChanged(this, EventArgs.Empty);
             }
         }
 
