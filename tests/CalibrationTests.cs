@@ -10,7 +10,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Job 8: a calibration variable and its row.</summary>
+    /// <summary>A calibration variable and its row.</summary>
     public class CalibrationTests
     {
         private readonly Model model = new Model();

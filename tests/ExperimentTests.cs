@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Jobs 13 to 15: a simulation configuration, an experiment's generators and a system's VPUs.</summary>
+    /// <summary>A simulation configuration, an experiment's generators and a system's VPUs.</summary>
     public class ExperimentTests
     {
         private readonly Model model = new Model();

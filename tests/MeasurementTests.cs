@@ -12,7 +12,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Jobs 6 and 7: a measurement and its row.</summary>
+    /// <summary>A measurement and its row.</summary>
     public class MeasurementTests
     {
         private readonly Model model = new Model();

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Job 5: VPU ports, external VPU ports and their data type facts.</summary>
+    /// <summary>VPU ports, external VPU ports and their data type facts.</summary>
     public class PortTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Jobs 10 to 12: a signal generator, its signal forms and the replay table.</summary>
+    /// <summary>A signal generator, its signal forms and the replay table.</summary>
     public class SignalTests
     {
         private const string OrderError = "The start time must be less than the stop time.";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Job 9: a stimulus variable and its row.</summary>
+    /// <summary>A stimulus variable and its row.</summary>
     public class StimulusTests
     {
         private const string NoGenerator = "No signal generator";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Jobs 2 to 4: a VPU's settings, its code descriptors and an external VPU.</summary>
+    /// <summary>A VPU's settings, its code descriptors and an external VPU.</summary>
     public class VpuSettingsTests
     {
         [Fact]

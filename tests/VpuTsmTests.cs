@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EntityWrappers.Tests
 {
-    /// <summary>Job 1: a VPU's board and compiler, and the Tsm string that follows them.</summary>
+    /// <summary>A VPU's board and compiler, and the Tsm string that follows them.</summary>
     public class VpuTsmTests : IDisposable
     {
         private readonly List<TsmInformation> savedModules;
