@@ -125,7 +125,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 if (this.CalibrationVariable != null)
                 {
-                    torneTec.SystemDesk.Entities.EntityFoundation.Core.ElementCheckResult check = torneTec.SystemDesk.Entities.EntityFoundation.Core.ElementCheckResult.Empty;
+                    ElementCheckResult check = ElementCheckResult.Empty;
                     VariableFolder owner = this.CalibrationVariable.Owner as VariableFolder;
                     if (owner != null)
                     {

@@ -60,7 +60,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 // The text shown in the view is mapped back to the enum value through its
                 // description, the reverse of the getter.
-                CodeTypeEnum val = (CodeTypeEnum)torneTec.SystemDesk.Entities.Simulations.EntityWrappers.Utilities.EnumDescriptionConverter.GetEnumValue(typeof(CodeTypeEnum), value);
+                CodeTypeEnum val = (CodeTypeEnum)EnumDescriptionConverter.GetEnumValue(typeof(CodeTypeEnum), value);
 
                 var check = this.codeDescriptor.CheckSetCodeType(val);
                 if (check)

@@ -39,7 +39,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         {
             // The wrapped element is kept as the non-generic base type so the accessors below work
             // the same for every subtype.
-            this.measCalStimVariableBase = (MeasCalStimVariableBase)measCalStimVariableBase;
+            this.measCalStimVariableBase = measCalStimVariableBase;
             //initialize vpu wrapper objects
             this.vpuList = new List<Vpu>();
             // The Vpu list is filled once here; Vpus added to the simulation system later do not
@@ -535,7 +535,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             }
             else
             {
-                simysys = MeasCalStimVariable.Experiment().SimulationSystem; ;
+                simysys = MeasCalStimVariable.Experiment().SimulationSystem;
             }
 
             if (simysys != null)

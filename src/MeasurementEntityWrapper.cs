@@ -385,7 +385,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             osTaskList.Clear();
             // Without a Vpu, its ECU configuration or an "Os" module, the list stays empty and
             // only the empty choice is offered.
-            Vpu vpu = MeasCalStimVariable.Vpu as Vpu;
+            Vpu vpu = MeasCalStimVariable.Vpu;
             if(vpu != null)
             {
                 EcuConfiguration ecuConfiguration = vpu.EcuConfiguration;

@@ -246,7 +246,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         /// <summary>
         /// Starts at 0 until UpdateDuration or the Duration setter sets it.
         /// </summary>
-        private double duration = new double(); // duration of the ramp signal
+        private double duration = 0; // duration of the ramp signal
         private bool editDuration = false; // switch between duration and slope property on ui
     }
 }

@@ -206,7 +206,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                                 if(checkResult)
                                 {
                                     ErrorList["SignalGeneratorName"] = string.Empty;
-                                    StimulusVariable.SignalGenerator = item as SignalGenerator;
+                                    StimulusVariable.SignalGenerator = item;
                                 }
                                 else
                                 {
@@ -256,7 +256,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     if(checkResult)
                     {
                         ErrorList["SignalGenerator"] = string.Empty;
-                        StimulusVariable.SignalGenerator = value as SignalGenerator;
+                        StimulusVariable.SignalGenerator = value;
                     }
                     else
                     {
