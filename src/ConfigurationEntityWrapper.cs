@@ -161,9 +161,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         {
             get
             {
-                List<string> simRecursionLevelNameList;
-                simRecursionLevelNameList = new List<string>();
-                simRecursionLevelNameList.Clear();
+                List<string> simRecursionLevelNameList = new List<string>();
                 if (this.simRecursionLevelList != null)
                 {
                     foreach (string value in this.simRecursionLevelList.Values)

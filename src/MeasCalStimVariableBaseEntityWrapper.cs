@@ -190,10 +190,9 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 if (this.MeasCalStimVariable != null)
                 {
-                    ElementCheckResult result = ElementCheckResult.Empty;
                     // Null is passed on to CheckSetVpu, so whether clearing the Vpu is allowed is
                     // up to that check.
-                    result = this.MeasCalStimVariable.CheckSetVpu(value);
+                    ElementCheckResult result = this.MeasCalStimVariable.CheckSetVpu(value);
                     if (result)
                     {
                         this.ErrorList["Vpu"] = string.Empty;
@@ -253,8 +252,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     if (((SimulationVariableDataTypeBase)MeasCalStimVariable).SwaElement is INamedEntity)
 
                     {
-                        ElementCheckResult checkResult = ElementCheckResult.Empty;
-                        checkResult = (((SimulationVariableDataTypeBase)MeasCalStimVariable).SwaElement as INamedEntity).CheckGetName();
+                        ElementCheckResult checkResult = (((SimulationVariableDataTypeBase)MeasCalStimVariable).SwaElement as INamedEntity).CheckGetName();
                         if (checkResult)
                         {
                             this.ErrorList["TargetElementName"] = string.Empty;
@@ -281,9 +279,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 // Values can only be edited once a data type has been resolved through
                 // FindDataTypeValue.
-                bool editValues = this.DataType != null;
-                
-                return editValues;
+                return this.DataType != null;
             }
         }
 

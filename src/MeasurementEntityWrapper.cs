@@ -353,9 +353,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 if(Measurement != null)
                 {
-
-                    ElementCheckResult checkResult = ElementCheckResult.Empty;
-                    checkResult = Measurement.CheckSetOsTask(value);
+                    ElementCheckResult checkResult = Measurement.CheckSetOsTask(value);
                     if(checkResult)
                     {
                         ErrorList["Raster"] = string.Empty;

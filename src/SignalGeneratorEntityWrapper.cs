@@ -209,8 +209,6 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             get
             {
                 List<string> itemNames = new List<string>();
-
-                itemNames.Clear();
                 if (this.signalTypeList != null)
                 {
                     foreach (string name in this.signalTypeList.Values)
@@ -274,8 +272,6 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             get
             {
                 List<string> itemNames = new List<string>();
-
-                itemNames.Clear();
                 if (this.signalFormList != null)
                 {
                     foreach (SignalFormTupel signalFormTupel in this.signalFormList.Values)
@@ -339,8 +335,6 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             get
             {
                 List<BaseSignal> itemNames = new List<BaseSignal>();
-
-                itemNames.Clear();
                 if (this.signalFormList != null)
                 {
                     foreach (SignalFormTupel signalFormTupel in this.signalFormList.Values)

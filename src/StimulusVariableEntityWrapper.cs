@@ -227,8 +227,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                 // Assumes Experiment() returns a non-null value. UpdateSignalGeneratorList guards
                 // that case, but this method does not.
                 Experiment experiment = StimulusVariable.Experiment();
-                SignalGenerator newGenerator = experiment.AddNewSignalGenerator();
-                return newGenerator;
+                return experiment.AddNewSignalGenerator();
             }
             return null;
         }
@@ -249,10 +248,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 if(StimulusVariable != null)
                 {
-
-                    ElementCheckResult checkResult = ElementCheckResult.Empty;
-                    //
-                    checkResult = StimulusVariable.CheckSetSignalGenerator(value);
+                    ElementCheckResult checkResult = StimulusVariable.CheckSetSignalGenerator(value);
                     if(checkResult)
                     {
                         ErrorList["SignalGenerator"] = string.Empty;

@@ -184,7 +184,6 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 			get
 			{
 				List<string> list = new List<string>();
-				list.Clear();
 				if (ecuConfigurationList != null)
 				{
 					foreach (EcuConfiguration ecuConfiguration in ecuConfigurationList)
@@ -357,7 +356,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 							// list, so the two lists stay in step. The loop must break right after
 							// Remove, because modifying the list inside foreach throws on the next
 							// iteration.
-							if ((codeDescriptorList.Remove(entity) == false) == true)
+							if (!codeDescriptorList.Remove(entity))
 							{
 								break;
 							}

@@ -84,8 +84,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
             // The display form "Name (Version)" is parsed back by
             // GetTsmForVisibleTargetAndCompilerName, so both must change together; an empty
             // version gives "Name ()", which cannot be parsed back into a version.
-            string compilerDisplayName = tsmInformation.CompilerName + " (" + tsmInformation.CompilerVersion + ")";
-            return compilerDisplayName;
+            return tsmInformation.CompilerName + " (" + tsmInformation.CompilerVersion + ")";
         }
 
         internal static string GetVisibleBoardName(TsmInformation tsmInformation)
