@@ -50,14 +50,14 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         /// A new SignalGenerators collection is listened to and the list rebuilt from it; the
         /// change is forwarded as a change of the wrapper list, so bound views rebind.
         /// </summary>
-        internal void SimulationSystem_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        internal void Experiment_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "SignalGenerators")
             {
                 if (this.experiment.SignalGenerators != null)
                 {
-                    this.experiment.SignalGenerators.ListChanged -= new ListChangedEventHandler(this.SimulationSystemSignalGenerators_ListChanged);
-                    this.experiment.SignalGenerators.ListChanged += new ListChangedEventHandler(this.SimulationSystemSignalGenerators_ListChanged);
+                    this.experiment.SignalGenerators.ListChanged -= new ListChangedEventHandler(this.ExperimentSignalGenerators_ListChanged);
+                    this.experiment.SignalGenerators.ListChanged += new ListChangedEventHandler(this.ExperimentSignalGenerators_ListChanged);
                     UpdateSignalGeneratorWrapperList();
                 }
                 NotifyPropertyChanged("SignalGeneratorWrapperList");
@@ -108,16 +108,16 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         {
             if (this.experiment != null)
             {
-                ((BaseElement)this.experiment).PropertyChanged += new PropertyChangedEventHandler(this.SimulationSystem_PropertyChanged);
+                ((BaseElement)this.experiment).PropertyChanged += new PropertyChangedEventHandler(this.Experiment_PropertyChanged);
 
                 if (this.experiment.SignalGenerators != null)
                 {
-                    this.experiment.SignalGenerators.ListChanged += new ListChangedEventHandler(this.SimulationSystemSignalGenerators_ListChanged);
+                    this.experiment.SignalGenerators.ListChanged += new ListChangedEventHandler(this.ExperimentSignalGenerators_ListChanged);
                 }
             }
         }
 
-        private void SimulationSystemSignalGenerators_ListChanged(object sender, ListChangedEventArgs e)
+        private void ExperimentSignalGenerators_ListChanged(object sender, ListChangedEventArgs e)
         {
             // Only rebuilds when the change comes from the collection this wrapper is currently
             // attached to.

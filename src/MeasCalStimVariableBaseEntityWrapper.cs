@@ -469,10 +469,10 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                     }
                     else if (wrapped is OperationArgumentValue)
                     {
-                        OperationArgumentValue irvv = (OperationArgumentValue)wrapped;
-                        if (irvv.CheckGetMinValue())
+                        OperationArgumentValue oav = (OperationArgumentValue)wrapped;
+                        if (oav.CheckGetMinValue())
                         {
-                            return irvv.MinValue;
+                            return oav.MinValue;
                         }
                     }
                     else if (wrapped is InterRunnableVariableValue)
@@ -522,21 +522,21 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             this.vpuList.Clear();
 
 
-            SimulationSystem simysys = null;
+            SimulationSystem simulationSystem = null;
             // Variables under a result node take their Vpus from the result's simulation system;
             // all others take them from the experiment's.
             if (MeasCalStimVariable.IsUnderResultNode())
             {
-                simysys = MeasCalStimVariable.Result().SimulationSystem;
+                simulationSystem = MeasCalStimVariable.Result().SimulationSystem;
             }
             else
             {
-                simysys = MeasCalStimVariable.Experiment().SimulationSystem;
+                simulationSystem = MeasCalStimVariable.Experiment().SimulationSystem;
             }
 
-            if (simysys != null)
+            if (simulationSystem != null)
             {
-                foreach (Vpu myVPU in simysys.Vpus)
+                foreach (Vpu myVPU in simulationSystem.Vpus)
                 {
                     this.vpuList.Add(myVPU);
                 }
@@ -631,7 +631,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             return myInternalValues;
         }
 
-        #endregion internal/protected methods
+        #endregion private methods
 
         #region event handling
 

@@ -138,17 +138,17 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                 if(Measurement != null)
                 {
                     ElementCheckResult checkResult = ElementCheckResult.Empty;
-                    VariableFolder mF = Measurement.Owner as VariableFolder;
-                    if(mF != null)
+                    VariableFolder owner = Measurement.Owner as VariableFolder;
+                    if(owner != null)
                     {
                         //
                         //  Perform internal check (see External check below).
                         //  The internal check is already performed if there is an owner.
                         //
-                        checkResult = mF.CheckMoveMeasurementTo(Measurement, value.Measurements, value.Measurements.Count);
+                        checkResult = owner.CheckMoveMeasurementTo(Measurement, value.Measurements, value.Measurements.Count);
                         if(checkResult)
                         {
-                            mF.MoveMeasurementTo(Measurement, value.Measurements, value.Measurements.Count);
+                            owner.MoveMeasurementTo(Measurement, value.Measurements, value.Measurements.Count);
                         }
                         else
                         {

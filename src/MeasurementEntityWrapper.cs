@@ -215,16 +215,16 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
                 // Refreshes the cache first so the choices match the current ECU configuration and
                 // not the state at construction time.
                 UpdateOsTaskList();
-                List<string> _RasterNameList = new List<string>();
+                List<string> rasterNameList = new List<string>();
                 // The leading empty entry is the "no raster" choice. Setting RasterName to it
                 // clears OsTask.
-                _RasterNameList.Add(string.Empty);
+                rasterNameList.Add(string.Empty);
                 //
                 foreach(EcuConfigurationContainer item in osTaskList)
                 {
-                    _RasterNameList.Add(item.Name);
+                    rasterNameList.Add(item.Name);
                 }
-                return _RasterNameList;
+                return rasterNameList;
             }
         }
 

@@ -334,15 +334,15 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
         {
             get
             {
-                List<BaseSignal> itemNames = new List<BaseSignal>();
+                List<BaseSignal> baseSignals = new List<BaseSignal>();
                 if (this.signalFormList != null)
                 {
                     foreach (SignalFormTupel signalFormTupel in this.signalFormList.Values)
                     {
-                        itemNames.Add(signalFormTupel.FormInstance);
+                        baseSignals.Add(signalFormTupel.FormInstance);
                     }
                 }
-                return itemNames;
+                return baseSignals;
             }
         }
         /// <summary>

@@ -34,7 +34,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             this.ConnectEvents();
         }
 
-        #region proprties
+        #region properties
         /// <summary>
         /// Gets the image which represents the stimulus variable.
         /// </summary>

@@ -75,14 +75,14 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
             {
                 UpdateSignalGeneratorList();
                 // The "no generator" entry is added last, after all real generators.
-                List<string> _SignalGeneratorList = new List<string>();
+                List<string> signalGeneratorNameList = new List<string>();
                 //
                 foreach(SignalGenerator item in signalGeneratorList)
                 {
-                    _SignalGeneratorList.Add(item.Name);
+                    signalGeneratorNameList.Add(item.Name);
                 }
-                _SignalGeneratorList.Add(NO_GENERATOR);
-                return _SignalGeneratorList;
+                signalGeneratorNameList.Add(NO_GENERATOR);
+                return signalGeneratorNameList;
             }
         }
 

@@ -718,7 +718,7 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrappers
 		private bool silEnable;
 
 		/// <summary>
-		/// Instance of <see cref="TsmManager"/> class used to encapsilate the 
+		/// Instance of <see cref="TsmManager"/> class used to encapsulate the 
 		/// management of the compiler, the compiler options and the tsm.
 		/// </summary>
 		private TsmManager tsmManager;

@@ -198,17 +198,17 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
                 // then has no match.
                 if (tsmStringCompilerVersion != null)
                 {
-                    string[] splittedVersion = tsmString.Split('\\');
+                    string[] splittedBoardAndCompiler = tsmString.Split('\\');
                     // The remainder must be exactly "board\compiler"; any other number of
                     // backslashes has no match.
-                    if (splittedVersion.Length == 2)
+                    if (splittedBoardAndCompiler.Length == 2)
                     {
                         // Create a list of possible matches based on the board and the compiler name and determine which one is closed.
                         IList<TsmInformation> possibleMatches = new List<TsmInformation>();
                         foreach (TsmInformation currentTsmInformation in TargetModulesAvailable)
                         {
-                            if (currentTsmInformation.CompilerName.Equals(splittedVersion[1], StringComparison.InvariantCultureIgnoreCase)
-                                && currentTsmInformation.TargetBoard.Equals(splittedVersion[0], StringComparison.InvariantCultureIgnoreCase))
+                            if (currentTsmInformation.CompilerName.Equals(splittedBoardAndCompiler[1], StringComparison.InvariantCultureIgnoreCase)
+                                && currentTsmInformation.TargetBoard.Equals(splittedBoardAndCompiler[0], StringComparison.InvariantCultureIgnoreCase))
                             {
                                 // Versions are compared as parsed Version values, so "5" and "5.0"
                                 // match, unlike in GetTsm. Entries whose version cannot be parsed
@@ -270,12 +270,12 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
         {
             if (!string.IsNullOrEmpty(tsmString))
             {
-                string[] splittedVersion = tsmString.Split('\\');
+                string[] splittedBoardAndCompiler = tsmString.Split('\\');
                 // Returns empty for strings that are not of the form "board\compiler", including
                 // an unsupported string without a backslash.
-                if (splittedVersion.Length == 2)
+                if (splittedBoardAndCompiler.Length == 2)
                 {
-                    return splittedVersion[0];
+                    return splittedBoardAndCompiler[0];
                 }
             }
 
@@ -291,12 +291,12 @@ namespace torneTec.SystemDesk.Entities.Simulations.EntityWrapper.Utilities
         {
             if (!string.IsNullOrEmpty(tsmString))
             {
-                string[] splittedVersion = tsmString.Split('\\');
-                if (splittedVersion.Length == 2)
+                string[] splittedBoardAndCompiler = tsmString.Split('\\');
+                if (splittedBoardAndCompiler.Length == 2)
                 {
                     // The compiler part still includes any "_version" suffix, for example
                     // "gcc_4.8".
-                    return splittedVersion[1];
+                    return splittedBoardAndCompiler[1];
                 }
             }
 
